@@ -8,7 +8,7 @@ using System.Globalization;
 namespace LicenseKeyLib.PKNKLicenseKey
 {
     [Serializable]
-    public class LicenseKey:ILicenseKey
+    public class LicenseKey:ILicenseKey, ISerializable
     {
         private List<string> _ListModuleID=new List<string>();
         private DateTime _StartDate=DateTime.Now;
