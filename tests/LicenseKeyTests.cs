@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Text;
 using LicenseKeyLib.PKNKLicenseKey;
 using Xunit;
@@ -66,6 +67,24 @@ namespace LicenseKeyLib.Tests
             LicenseKey key = LicenseKey.Convert(data);
             Assert.Equal(_Text, key.ToString());
             Assert.Null(LicenseKey.Convert((byte[])null));
+        }
+
+        [Serializable]
+        private class OtherKey : LicenseKey
+        {
+            public OtherKey()
+            {
+            }
+
+            protected OtherKey(SerializationInfo info, StreamingContext ctxt) : base(info, ctxt)
+            {
+            }
+        }
+
+        [Fact]
+        public void ConvertBytesMakesNoTypeButLicenseKey()
+        {
+            Assert.Throws<InvalidCastException>(() => LicenseKey.Convert(new OtherKey().Endcode()));
         }
 
         #endregion

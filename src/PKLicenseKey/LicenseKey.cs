@@ -4,6 +4,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.Serialization;
 using System.IO;
 using System.Globalization;
+using System.Formats.Nrbf;
 
 namespace LicenseKeyLib.PKNKLicenseKey
 {
@@ -306,8 +307,20 @@ namespace LicenseKeyLib.PKNKLicenseKey
             if(data==null)
                 return null;
             MemoryStream ms = new MemoryStream(data);
-            BinaryFormatter bf = new BinaryFormatter();
-            LicenseKey lk=(LicenseKey)bf.Deserialize(ms);
+            // NrbfDecoder reads what BinaryFormatter wrote without making any type that the bytes name
+            ClassRecord rec = NrbfDecoder.DecodeClassRecord(ms);
+            if (!rec.TypeNameMatches(typeof(LicenseKey)))
+                throw new InvalidCastException(rec.TypeName.FullName + " is not a LicenseKey");
+            SerializationInfo info = new SerializationInfo(typeof(LicenseKey), new FormatterConverter());
+            foreach (string name in rec.MemberNames)
+            {
+                object value = rec.GetRawValue(name);
+                ClassRecord list = value as ClassRecord;
+                if (list != null)
+                    value = new List<string>(((SZArrayRecord<string>)list.GetArrayRecord("_items")).GetArray()).GetRange(0, list.GetInt32("_size"));
+                info.AddValue(name, value);
+            }
+            LicenseKey lk=new LicenseKey(info, new StreamingContext());
             ms.Close();
             return lk;
         }
