@@ -22,7 +22,7 @@ namespace LicenseKeyLib.PKNKLicenseKey
         private string _SurgeryName="";
         private string _CustomerName="";
 
-        private string dataFormat = "MM-dd-yyyy";
+        private string _DateFormat = "MM-dd-yyyy";
 
         #region ILicenseKey Members
 
@@ -218,10 +218,10 @@ namespace LicenseKeyLib.PKNKLicenseKey
             data += InsertTag(CustomerID, Commons.Constants.CustomerIDTag);
             data += InsertTag(CustomerInfo, Commons.Constants.CustomerInfoTag);
             data += InsertTag(CustomerName, Commons.Constants.CustomerNameTag);
-            data += InsertTag(EndDate.ToString(dataFormat), Commons.Constants.EndDateTag);
+            data += InsertTag(EndDate.ToString(_DateFormat), Commons.Constants.EndDateTag);
             data += InsertTag(FaxNumber, Commons.Constants.FaxNumberTag);
             data += InsertTag(PhoneNumber, Commons.Constants.PhoneNumberTag);
-            data += InsertTag(StartDate.ToString(dataFormat), Commons.Constants.StartDateTag);
+            data += InsertTag(StartDate.ToString(_DateFormat), Commons.Constants.StartDateTag);
             data += InsertTag(SurgeryName, Commons.Constants.SurgeryNameTag);
             for (int i = 0; i < ListModuleID.Count; i++)
             {
